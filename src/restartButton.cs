@@ -1,13 +1,15 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Logs only on click; it neither reloads the scene nor resets state.
+/// Reloads the game scene on click, as the r key does after death.
 /// </summary>
 public class restartButton : MonoBehaviour
 {
     void OnMouseDown()
     {
         Debug.Log("Restart");
+        SceneManager.LoadScene(1);
     }
 
 }

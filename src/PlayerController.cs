@@ -208,9 +208,9 @@ public class PlayerController : MonoBehaviour
             eyePU.sprite = eye0;
         }
 
-        // This restarts the death sound every frame while dead, on top of the call made on
-        // contact.
-        if (dead == true)
+        // The death sound plays in the frame of death, before OnGUI shows the dead screen, and
+        // is not restarted after.
+        if (dead == true && !deadScreen.activeSelf)
         {
             PlayDeathAudio();
         }

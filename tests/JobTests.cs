@@ -131,8 +131,10 @@ public class JobTests
             Assert.True(pc.dead && pc.deathClip.isPlaying && pc.deadScreen.activeSelf, hazard);
             Assert.Equal(0, Time.timeScale);
             float x = pc.transform.position.x;
+            pc.deathClip.Stop(); // as when the clip ends
             Play.Do("wait");
             Assert.Equal(x, pc.transform.position.x);
+            Assert.False(pc.deathClip.isPlaying, "death sound restarted");
         }
     }
 

@@ -61,6 +61,7 @@ public class AudioSource : Component
     public bool isPlaying { get; private set; }
 
     public void Play() => isPlaying = true;
+    public void Stop() => isPlaying = false;
 }
 
 public class ParticleSystem : Component

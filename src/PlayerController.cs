@@ -50,10 +50,10 @@ public class PlayerController : MonoBehaviour
     private bool mid = false;
     private bool inRight = false;
     private bool outRight = false;
-    private bool nxtSpwnSet = false;
+    private bool nextSpawnSet = false;
 
     private int nextSpawn = 0;
-    private int spawnArr = 0;
+    private int spawnIndex = 0;
     private int boostsCollected = 0;
 
     private float posX = 0.0f;
@@ -298,26 +298,26 @@ public class PlayerController : MonoBehaviour
 
     void SpawnTiles()
     {
-        spawnArr = Random.Range(0, tiles.Length);
+        spawnIndex = Random.Range(0, tiles.Length);
 
         // Tile index 4 may only appear directly after index 3, so a random 4 is replaced by 0.
-        if (spawnArr == 4 && nextSpawn != 4)
+        if (spawnIndex == 4 && nextSpawn != 4)
         {
-            spawnArr = 0;
+            spawnIndex = 0;
         }
 
-        if (nxtSpwnSet == true)
+        if (nextSpawnSet == true)
         {
-            spawnArr = nextSpawn;
+            spawnIndex = nextSpawn;
             nextSpawn = 0;
-            nxtSpwnSet = false;
+            nextSpawnSet = false;
         }
-        GameObject tile = Instantiate(tiles[spawnArr], new Vector3(posX, -168.6878f, -14.64534f), Quaternion.Euler(0.0f, 0.0f, 0.0f));
-        // Tile 3 forces tile 4 as the next spawn through nextSpawn and nxtSpwnSet.
-        if (spawnArr == 3)
+        GameObject tile = Instantiate(tiles[spawnIndex], new Vector3(posX, -168.6878f, -14.64534f), Quaternion.Euler(0.0f, 0.0f, 0.0f));
+        // Tile 3 forces tile 4 as the next spawn through nextSpawn and nextSpawnSet.
+        if (spawnIndex == 3)
         {
             nextSpawn = 4;
-            nxtSpwnSet = true;
+            nextSpawnSet = true;
         }
         tile.name = "Tile";
         // Tiles are placed 200 units apart along X.

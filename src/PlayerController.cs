@@ -312,7 +312,7 @@ public class PlayerController : MonoBehaviour
             nextSpawn = 0;
             nextSpawnSet = false;
         }
-        GameObject tile = Instantiate(tiles[spawnIndex], new Vector3(posX, -168.6878f, -14.64534f), Quaternion.Euler(0.0f, 0.0f, 0.0f));
+        GameObject tile = Instantiate(tiles[spawnIndex], new Vector3(posX, -168.6878f, -14.64534f), Quaternion.identity);
         // Tile 3 forces tile 4 as the next spawn through nextSpawn and nextSpawnSet.
         if (spawnIndex == 3)
         {
@@ -328,17 +328,17 @@ public class PlayerController : MonoBehaviour
     {
         int randomObs = Random.Range(0, obstacleTest.Length);
         // The obstacle goes on a random lane; lineArr needs at least five entries.
-        this.posZ = lineArr[Random.Range(0, 5)].transform.position.z;
-        float posY = (lineArr[0].transform.position.y);
+        posZ = lineArr[Random.Range(0, 5)].transform.position.z;
+        float posY = lineArr[0].transform.position.y;
         GameObject obstacle;
         if(randomObs == 2){
             // The X range spans one tile either side of the next spawn point, and index 2 gets a
             // random yaw and the "Branch" name, which kills on contact.
-            obstacle = Instantiate(obstacleTest[randomObs], new Vector3(Random.Range(posX - 200.0f, posX + 200.0f), posY + 2, posZ), Quaternion.Euler(0.0f, (float)Random.Range(0,360), 0.0f));
+            obstacle = Instantiate(obstacleTest[randomObs], new Vector3(Random.Range(posX - 200.0f, posX + 200.0f), posY + 2, posZ), Quaternion.Euler(0.0f, Random.Range(0,360), 0.0f));
             obstacle.name = "Branch";
         }
         else{
-            obstacle = Instantiate(obstacleTest[randomObs], new Vector3(Random.Range(posX - 200.0f, posX + 200.0f), posY + 2, posZ), Quaternion.Euler(0.0f, 0.0f, 0.0f));
+            obstacle = Instantiate(obstacleTest[randomObs], new Vector3(Random.Range(posX - 200.0f, posX + 200.0f), posY + 2, posZ), Quaternion.identity);
         }
         // Clone names are mapped to the names OnTriggerEnter checks for.
         if (obstacle.name == "powerUpSpeedBoost(Clone)")
